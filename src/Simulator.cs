@@ -1,0 +1,410 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Runtime.InteropServices;
+
+using torneTec.Veos.Components.SimulationControl;
+using torneTec.Veos.Components.SimulationControl.Internal;
+
+using torneTec.Veos.Components.AutomationFacade;
+using torneTec.Veos.Components.AutomationFacade.ShareElements;
+using torneTec.Veos.Components.AutomationFacade.Exceptions;
+using Application = torneTec.Veos.Components.AutomationFacade.Application.Application;
+using torneTec.Veos.Components.AutomationFacade.Properties;
+
+
+namespace torneTec.Veos.Components.AutomationFacade
+{
+    [ComVisible(true)]
+    [ClassInterface(ClassInterfaceType.None)]
+    [Guid("e398a6f7-164e-4596-b8d1-915069d8539e")]
+    [ComDefaultInterface(typeof(ISimulator))]
+    [ComSourceInterfaces(typeof(ISimulatorEvents))]
+    public class Simulator : AutomationBase, ISimulator
+    {
+        #region interface ISimulator member
+
+        public event SimulationStartedDelegate OnSimulationStarted
+        {
+            add
+            {
+                SimulationStartedDelegate original;
+                SimulationStartedDelegate value2;
+                original = onSimulationStartedFired;
+                // Lock-free add: retry the compare-exchange until no other thread has replaced the
+                // delegate between the read and the swap.
+                do
+                {
+                    value2 = original;
+                    original = System.Threading.Interlocked.CompareExchange<SimulationStartedDelegate>(
+                                                                    ref onSimulationStartedFired,
+                                                                    (SimulationStartedDelegate)Delegate.Combine(value2, value),
+                                                                    value2);
+                }
+                while (original != value2);
+            }
+            remove
+            {
+                SimulationStartedDelegate original;
+                SimulationStartedDelegate value2;
+                original = onSimulationStartedFired;
+                // Lock-free remove, same retry loop as add; removing a handler that is not present
+                // leaves the list unchanged.
+                do
+                {
+                    value2 = original;
+                    original = System.Threading.Interlocked.CompareExchange<SimulationStartedDelegate>(
+                                                                    ref onSimulationStartedFired,
+                                                                    (SimulationStartedDelegate)Delegate.Remove(value2, value),
+                                                                    value2);
+                }
+                while (original != value2);
+            }
+        }
+
+        public event SimulationCompletedDelegate OnSimulationCompleted
+        {
+            add
+            {
+                SimulationCompletedDelegate original;
+                SimulationCompletedDelegate value2;
+                original = onSimulationCompletedFired;
+                do
+                {
+                    value2 = original;
+                    original = System.Threading.Interlocked.CompareExchange<SimulationCompletedDelegate>(
+                                                                    ref onSimulationCompletedFired,
+                                                                    (SimulationCompletedDelegate)Delegate.Combine(value2, value),
+                                                                    value2);
+                }
+                while (original != value2);
+            }
+            remove
+            {
+                SimulationCompletedDelegate original;
+                SimulationCompletedDelegate value2;
+                original = onSimulationCompletedFired;
+                do
+                {
+                    value2 = original;
+                    original = System.Threading.Interlocked.CompareExchange<SimulationCompletedDelegate>(
+                                                                    ref onSimulationCompletedFired,
+                                                                    (SimulationCompletedDelegate)Delegate.Remove(value2, value),
+                                                                    value2);
+                }
+                while (original != value2);
+            }
+        }
+
+        public event SimulationPausedDelegate OnSimulationPaused
+        {
+            add
+            {
+                SimulationPausedDelegate original;
+                SimulationPausedDelegate value2;
+                original = onSimulationPaused;
+                do
+                {
+                    value2 = original;
+                    original = System.Threading.Interlocked.CompareExchange<SimulationPausedDelegate>(
+                                                                    ref onSimulationPaused,
+                                                                    (SimulationPausedDelegate)Delegate.Combine(value2, value),
+                                                                    value2);
+                }
+                while (original != value2);
+            }
+            remove
+            {
+                SimulationPausedDelegate original;
+                SimulationPausedDelegate value2;
+                original = onSimulationPaused;
+                do
+                {
+                    value2 = original;
+                    original = System.Threading.Interlocked.CompareExchange<SimulationPausedDelegate>(
+                                                                    ref onSimulationPaused,
+                                                                    (SimulationPausedDelegate)Delegate.Remove(value2, value),
+                                                                    value2);
+                }
+                while (original != value2);
+            }
+        }
+
+        public event SimulationResumedDelegate OnSimulationResumed
+        {
+            add
+            {
+                SimulationResumedDelegate original;
+                SimulationResumedDelegate value2;
+                original = onSimulationResumed;
+                do
+                {
+                    value2 = original;
+                    original = System.Threading.Interlocked.CompareExchange<SimulationResumedDelegate>(
+                                                                    ref onSimulationResumed,
+                                                                    (SimulationResumedDelegate)Delegate.Combine(value2, value),
+                                                                    value2);
+                }
+                while (original != value2);
+            }
+            remove
+            {
+                SimulationResumedDelegate original;
+                SimulationResumedDelegate value2;
+                original = onSimulationResumed;
+                do
+                {
+                    value2 = original;
+                    original = System.Threading.Interlocked.CompareExchange<SimulationResumedDelegate>(
+                                                                    ref onSimulationResumed,
+                                                                    (SimulationResumedDelegate)Delegate.Remove(value2, value),
+                                                                    value2);
+                }
+                while (original != value2);
+            }
+        }
+
+        public string SimulatorState
+        {
+            get
+            {
+                // The state is read on the GUI thread through ThreadInvoke, unlike
+                // CurrentSimulationTime, which is read on the caller's thread.
+                object simulatorState = ThreadInvoke(delegate(object[] args)
+                {
+                    return (AutomationFacadePart.ApplicationInternal.SimulationControl.SimulatorState);
+                }, null);
+                return (string)simulatorState;
+            }
+        }
+
+        public double CurrentSimulationTime
+        {
+            get
+            {
+                return AutomationFacadePart.ApplicationInternal.SimulationControl.SimulationTime;
+            }
+        }
+
+        public bool Download()
+        {
+            object ret = ThreadInvoke(delegate(object[] args)
+            {
+                return (AutomationFacadePart.ApplicationInternal.SimulationControl.Download());
+            }, null);
+            return (bool)ret;
+        }
+
+        public bool Start()
+        {
+            bool res = false;
+
+            //there must be a download for Connected state
+            string simulatorState = (string)ThreadInvoke(delegate(object[] args)
+            {
+                return (AutomationFacadePart.ApplicationInternal.SimulationControl.SimulatorState);
+            }, null);
+
+            // Start is only attempted once a download has left the simulator out of the
+            // disconnected and invalid states; the comparison ignores case.
+            if (simulatorState.ToLower() != "disconnected" && simulatorState.ToLower() != "invalid")
+            {
+                //Using GUI thread to call simulator start, otherwise GUI will sometimes have unexpected exceptions(e.g It lost control of having no access to database for writing.)
+                res = (bool)ThreadInvoke(delegate(object[] args)
+                {
+                    return (AutomationFacadePart.ApplicationInternal.SimulationControl.Start());
+                }, null);
+
+                if (res)
+                {
+                    // From the ready state a start raises SimulationStarted; from any other
+                    // accepted state it resumes from pause, so a different event is awaited.
+                    if (simulatorState.ToLower() == "ready")
+                    {
+                        // A successful start call still returns false if the confirming event does
+                        // not arrive within one minute.
+                        res &= WaitForEvent(TimeSpan.FromMinutes(1), SimulationProgress.SimulationStarted);
+                    }
+                    else
+                    {
+                        res &= WaitForEvent(TimeSpan.FromMinutes(1), SimulationProgress.SimulationResumedFromPause);
+                    }
+                }
+            }
+            return res;
+        }
+
+        /// <summary>
+        /// Subscribes one handler to every listed event and returns true when the first of them
+        /// fires before the timeout, false on timeout.
+        /// </summary>
+        private static bool WaitForEvent(TimeSpan timeout, params SimulationProgress[] events)
+        {
+            EventWaitHandle event2;
+
+            // Manual reset keeps the handle signalled, so an event that fires before WaitOne is
+            // reached is not lost.
+            event2 = new EventWaitHandle(false, EventResetMode.ManualReset);
+
+            torneTec.Veos.Components.SimulationControl.SimulationNotificationHandler handler = new torneTec.Veos.Components.SimulationControl.SimulationNotificationHandler(delegate
+            {
+                event2.Set();
+            });
+
+            try
+            {
+                foreach (SimulationProgress progress in events)
+                {
+                    switch (progress)
+                    {
+                        case SimulationProgress.SimulationStarted:
+                            AutomationFacadePart.ApplicationInternal.SimulationControl.SimulationStarted += handler;
+                            break;
+
+                        case SimulationProgress.SimulationCompleted:
+                            AutomationFacadePart.ApplicationInternal.SimulationControl.SimulationCompleted += handler;
+                            break;
+
+                        case SimulationProgress.SimulationPaused:
+                            AutomationFacadePart.ApplicationInternal.SimulationControl.SimulationPaused += handler;
+                            break;
+
+                        case SimulationProgress.SimulationResumedFromPause:
+                            AutomationFacadePart.ApplicationInternal.SimulationControl.SimulationResumedFromPause += handler;
+                            break;
+                    }
+                }
+                return (event2.WaitOne(timeout, true));
+            }
+            finally
+            {
+                AutomationFacadePart.ApplicationInternal.SimulationControl.SimulationStarted -= handler;
+                AutomationFacadePart.ApplicationInternal.SimulationControl.SimulationResumedFromPause -= handler;
+                AutomationFacadePart.ApplicationInternal.SimulationControl.SimulationPaused -= handler;
+                AutomationFacadePart.ApplicationInternal.SimulationControl.SimulationCompleted -= handler;
+            }
+        }
+
+        public bool Step()
+        {
+            // ThreadInvoke -> the step operation will stop at the GUI Thread somewhere. So, if no environment, this will be unlimited waiting.
+            // Some env, like proxy, could be a VEOS.exe based env. 
+            bool res = (bool)ThreadInvoke(delegate(object[] args)
+            {
+                return (AutomationFacadePart.ApplicationInternal.SimulationControl.Step());
+            }, null);
+
+            if (res)
+            {
+                // A step ends either in completion or in a pause, so either event confirms it.
+                res &= WaitForEvent(TimeSpan.FromMinutes(1), SimulationProgress.SimulationCompleted, SimulationProgress.SimulationPaused);
+            }
+            return res;
+        }
+
+        public bool Stop()
+        {
+            object ret = ThreadInvoke(delegate(object[] args)
+            {
+                return (AutomationFacadePart.ApplicationInternal.SimulationControl.Stop());
+            }, null);
+            return (bool)ret;
+        }
+
+        public bool Pause()
+        {
+            bool res = (bool)ThreadInvoke(delegate(object[] args)
+            {
+                return (AutomationFacadePart.ApplicationInternal.SimulationControl.Pause());
+            }, null);
+
+            if (res)
+            {
+                // Pause is confirmed by either a paused or a completed event, since the run may
+                // finish before it pauses.
+                res &= WaitForEvent(TimeSpan.FromMinutes(1), SimulationProgress.SimulationCompleted, SimulationProgress.SimulationPaused);
+            }
+
+            return res;
+        }
+
+        #endregion interface ISimulator member
+
+        /// <summary>
+        /// Forwards the internal simulation events to the COM-visible events for the lifetime of
+        /// this object.
+        /// </summary>
+        internal Simulator(IApplication application)
+            : base(application)
+        {
+            AutomationFacadePart.ApplicationInternal.SimulationControl.SimulationStarted
+                       += new torneTec.Veos.Components.SimulationControl.SimulationNotificationHandler(OffSimControlSimulationStarted);
+
+            AutomationFacadePart.ApplicationInternal.SimulationControl.SimulationPaused
+                               += new torneTec.Veos.Components.SimulationControl.SimulationNotificationHandler(OffSimControlSimulationPaused);
+
+            AutomationFacadePart.ApplicationInternal.SimulationControl.SimulationCompleted
+                                += new torneTec.Veos.Components.SimulationControl.SimulationNotificationHandler(OffSimControlSimulationCompleted);
+
+            AutomationFacadePart.ApplicationInternal.SimulationControl.SimulationResumedFromPause
+                                   += new torneTec.Veos.Components.SimulationControl.SimulationNotificationHandler(OffSimControlSimulationResumeFromPause);
+
+        }
+
+        #region Event Handler
+
+        private void OffSimControlSimulationResumeFromPause()
+        {
+            // Exceptions thrown by COM client handlers are swallowed so they cannot propagate into
+            // the simulation control.
+            try
+            {
+                if (onSimulationResumed != null)
+                    onSimulationResumed();
+            }
+            catch { }
+
+        }
+
+        private void OffSimControlSimulationCompleted()
+        {
+            try
+            {
+                if (onSimulationCompletedFired != null)
+                    onSimulationCompletedFired(AutomationFacadePart.ApplicationInternal.SimulationControl.SimulatorState, string.Empty);
+            }
+            catch { }
+        }
+
+        private void OffSimControlSimulationPaused()
+        {
+            try
+            {
+                if (onSimulationPaused != null)
+                    onSimulationPaused();
+            }
+            catch { }
+        }
+
+        private void OffSimControlSimulationStarted()
+        {
+            try
+            {
+                if (onSimulationStartedFired != null)
+                    onSimulationStartedFired();
+            }
+            catch { }
+        }
+        #endregion Event Handler
+
+        #region private fields
+
+        SimulationStartedDelegate onSimulationStartedFired;
+        SimulationCompletedDelegate onSimulationCompletedFired;
+        SimulationPausedDelegate onSimulationPaused;
+        SimulationResumedDelegate onSimulationResumed;
+
+        #endregion private fields
+
+    }
+}
