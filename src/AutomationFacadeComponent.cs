@@ -16,6 +16,7 @@ namespace torneTec.Veos.Components.AutomationFacade
     {
         private AutomationFacadePart automationFacadePart;
         private Control automationWindow;
+        private ComServerObjects comServerObjects;
 
 
         /// <summary>
@@ -52,7 +53,7 @@ namespace torneTec.Veos.Components.AutomationFacade
         {
             // The COM class factory is registered only after startup completes, so clients cannot
             // connect to a half-initialized tool.
-            ComServerObjects temp = new ComServerObjects(this.automationFacadePart, automationWindow);
+            this.comServerObjects = new ComServerObjects(this.automationFacadePart, automationWindow);
             // Wrappers cached during startup are dropped so clients start from fresh objects.
             AutomationFacadeFactory.Instance.Clear();
             base.StartupCompletedImpl();

@@ -27,7 +27,7 @@ namespace torneTec.Veos.Components.AutomationFacade.ComAdapter
         public ClassFactoryBase()
         {
             // By default the factory serves out-of-process clients only.
-            ClassContext = (UInt32)CLSCTX.CLSCTX_LOCAL_SERVER;
+            ClassContext = (UInt32)ClsCtxs.ClsCtxLocalServer;
         }
 
         public UInt32 ClassContext { get; set; }

@@ -42,11 +42,11 @@ namespace torneTec.Veos.Components.AutomationFacade.ComAdapter
 
             factory = new AutomationClassFactory(automationFacadePart, mainThread);
 
-            factory.ClassContext = (uint)CLSCTX.CLSCTX_LOCAL_SERVER;
-            factory.ClassId = Marshal.GenerateGuidForType(typeof(Application.Application));
+            factory.ClassContext = (uint)ClsCtxs.ClsCtxLocalServer;
+            factory.ClassId = Marshal.GenerateGuidForType(typeof(AutomationFacade.Application.Application));
             // Registered suspended and then resumed, so the class becomes visible to clients in a
             // single step; multiple-use lets many clients share this one server.
-            factory.Flags = (uint)REGCLS.REGCLS_MULTIPLEUSE | (uint)REGCLS.REGCLS_SUSPENDED;
+            factory.Flags = (uint)RegCls.RegClsMultipleUse | (uint)RegCls.RegClsSuspended;
                         
             factory.RegisterClassObject();
 

@@ -51,7 +51,7 @@ namespace torneTec.Veos.Components.AutomationFacade.ShareElements
         /// Root must be the concrete Application with MainThread set, or the cast or dereference
         /// throws. The call blocks until the UI thread has run the delegate.
         /// </summary>
-        protected object ThreadInvoke(ThreadInvokeDelegate method, object arguments)
+        protected object ThreadInvoke(ThreadInvokeDelegate method, params object[] arguments)
         {
             if (((Application.Application)Root).MainThread.InvokeRequired)
             {
@@ -61,7 +61,7 @@ namespace torneTec.Veos.Components.AutomationFacade.ShareElements
             return method((object[])arguments);
         }
 
-        protected void ThreadInvokeVoid(ThreadInvokeVoidDelegate method, object arguments)
+        protected void ThreadInvokeVoid(ThreadInvokeVoidDelegate method, params object[] arguments)
         {
             if (((Application.Application)Root).MainThread.InvokeRequired)
             {
