@@ -559,8 +559,9 @@ namespace torneTec.Veos.Components.AutomationFacade
 
                     foreach (string subKey in subKeys)
                     {
-                        if (Resources.IndepentProgID != null && subKey.StartsWith(Resources.IndepentProgID) &&
-                            subKey != Resources.IndepentProgID)
+                        // Registry key names are compared as the registry does, ignoring case.
+                        if (Resources.IndepentProgID != null && subKey.StartsWith(Resources.IndepentProgID, StringComparison.OrdinalIgnoreCase) &&
+                            !String.Equals(subKey, Resources.IndepentProgID, StringComparison.OrdinalIgnoreCase))
                         {
                             // When several matches exist, the last one in enumeration order wins.
                             independentOtherProgId = subKey;
