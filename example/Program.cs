@@ -49,10 +49,8 @@ namespace AutomationFacade.Example
                 System.Windows.Forms.Application.Run();
             }
 
-            // The process ends here: under Mono the runtime's shutdown would run the component's
-            // finalizer, which revokes the class object on the finalizer thread (Mono aborts when a
-            // COM callable wrapper is released there) and writes to a console stream that the same
-            // shutdown may already have finalized.
+            // The process ends here: Mono's shutdown finalizes every object in no set order, so the
+            // component's finalizer could write to a console stream that is already finalized.
             ExitProcess(exitCode);
             return exitCode;
         }

@@ -1,5 +1,6 @@
 // Stand-in for the player's simulation control component: it owns the current project, reads and
 // writes project files, keeps the player's settings and runs a simulator on a timer.
+using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
@@ -83,7 +84,7 @@ namespace torneTec.Veos.Components.SimulationControl.Internal
             {
                 project = Project.Read(XElement.Load(path));
             }
-            catch (System.Exception)
+            catch (Exception)
             {
                 return false;
             }

@@ -63,6 +63,9 @@ HRESULT CoResumeClassObjects(void)
     return 0;
 }
 
+/* The reference taken at registration is not given back: the component revokes from its finalizer,
+   and Mono aborts when a COM callable wrapper is released on the finalizer thread, or finds it
+   already freed when the runtime finalizes everything at shutdown. */
 HRESULT CoRevokeClassObject(uint32_t cookie)
 {
     Unknown *object = NULL;
@@ -72,10 +75,7 @@ HRESULT CoRevokeClassObject(uint32_t cookie)
         table[cookie - 1].object = NULL;
     }
     pthread_mutex_unlock(&lock);
-    if (object == NULL)
-        return CO_E_OBJNOTREG;
-    object->vtbl->Release(object);
-    return 0;
+    return object == NULL ? CO_E_OBJNOTREG : 0;
 }
 
 /* Finds the class object registered for the class and context, asks it for IClassFactory and
