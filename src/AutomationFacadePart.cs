@@ -29,7 +29,7 @@ namespace torneTec.Veos.Components.AutomationFacade
 
         // OLE defines
         [DllImport("oleaut32.dll", PreserveSig = false, CharSet = CharSet.Unicode)]
-        private static extern int RegisterTypeLib(ITypeLib typeLib, [MarshalAs(UnmanagedType.LPWStr)] string libPath,
+        private static extern void RegisterTypeLib(ITypeLib typeLib, [MarshalAs(UnmanagedType.LPWStr)] string libPath,
                                                   [MarshalAs(UnmanagedType.LPWStr)] string helpDir);
 
         /// <summary>
@@ -133,7 +133,13 @@ namespace torneTec.Veos.Components.AutomationFacade
                                     path = pathKey.GetValue(String.Empty).ToString();
                                 }
                             }
+
+                            progKey?.Close();
+                            pathKey?.Close();
+                            guidKey.Close();
                         }
+
+                        clsidKey.Close();
                     }
                 }
             }
@@ -232,8 +238,9 @@ namespace torneTec.Veos.Components.AutomationFacade
             }
             catch (Exception ex)
             {
-                // On failure a partially exported library may still be returned, so a non-null
-                // result does not guarantee that everything was registered.
+                // A partially exported or registered library is not returned, so the caller
+                // reports the failure.
+                aTypeLib = null;
                 WriteLogFile("Register assembly failed: " + ex.Message);
             }
             

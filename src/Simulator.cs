@@ -210,35 +210,36 @@ namespace torneTec.Veos.Components.AutomationFacade
             if (simulatorState.ToLower() != "disconnected" && simulatorState.ToLower() != "invalid")
             {
                 //Using GUI thread to call simulator start, otherwise GUI will sometimes have unexpected exceptions(e.g It lost control of having no access to database for writing.)
-                res = (bool)ThreadInvoke(delegate(object[] args)
+                Func<bool> start = delegate
                 {
-                    return (AutomationFacadePart.ApplicationInternal.SimulationControl.Start());
-                }, null);
+                    return (bool)ThreadInvoke(delegate(object[] args)
+                    {
+                        return (AutomationFacadePart.ApplicationInternal.SimulationControl.Start());
+                    }, null);
+                };
 
-                if (res)
+                // From the ready state a start raises SimulationStarted; from any other
+                // accepted state it resumes from pause, so a different event is awaited.
+                if (simulatorState.ToLower() == "ready")
                 {
-                    // From the ready state a start raises SimulationStarted; from any other
-                    // accepted state it resumes from pause, so a different event is awaited.
-                    if (simulatorState.ToLower() == "ready")
-                    {
-                        // A successful start call still returns false if the confirming event does
-                        // not arrive within one minute.
-                        res &= WaitForEvent(TimeSpan.FromMinutes(1), SimulationProgress.SimulationStarted);
-                    }
-                    else
-                    {
-                        res &= WaitForEvent(TimeSpan.FromMinutes(1), SimulationProgress.SimulationResumedFromPause);
-                    }
+                    // A successful start call still returns false if the confirming event does
+                    // not arrive within one minute.
+                    res = WaitForEvent(start, TimeSpan.FromMinutes(1), SimulationProgress.SimulationStarted);
+                }
+                else
+                {
+                    res = WaitForEvent(start, TimeSpan.FromMinutes(1), SimulationProgress.SimulationResumedFromPause);
                 }
             }
             return res;
         }
 
         /// <summary>
-        /// Subscribes one handler to every listed event and returns true when the first of them
-        /// fires before the timeout, false on timeout.
+        /// Subscribes one handler to every listed event, then makes the call, which may raise them
+        /// before it returns, and returns true when the call succeeds and the first of the events
+        /// fires before the timeout; false when the call fails or on timeout.
         /// </summary>
-        private static bool WaitForEvent(TimeSpan timeout, params SimulationProgress[] events)
+        private static bool WaitForEvent(Func<bool> call, TimeSpan timeout, params SimulationProgress[] events)
         {
             EventWaitHandle event2;
 
@@ -274,7 +275,7 @@ namespace torneTec.Veos.Components.AutomationFacade
                             break;
                     }
                 }
-                return (event2.WaitOne(timeout, true));
+                return (call() && event2.WaitOne(timeout, true));
             }
             finally
             {
@@ -289,17 +290,14 @@ namespace torneTec.Veos.Components.AutomationFacade
         {
             // ThreadInvoke -> the step operation will stop at the GUI Thread somewhere. So, if no environment, this will be unlimited waiting.
             // Some env, like proxy, could be a VEOS.exe based env. 
-            bool res = (bool)ThreadInvoke(delegate(object[] args)
+            // A step ends either in completion or in a pause, so either event confirms it.
+            return WaitForEvent(delegate
             {
-                return (AutomationFacadePart.ApplicationInternal.SimulationControl.Step());
-            }, null);
-
-            if (res)
-            {
-                // A step ends either in completion or in a pause, so either event confirms it.
-                res &= WaitForEvent(TimeSpan.FromMinutes(1), SimulationProgress.SimulationCompleted, SimulationProgress.SimulationPaused);
-            }
-            return res;
+                return (bool)ThreadInvoke(delegate(object[] args)
+                {
+                    return (AutomationFacadePart.ApplicationInternal.SimulationControl.Step());
+                }, null);
+            }, TimeSpan.FromMinutes(1), SimulationProgress.SimulationCompleted, SimulationProgress.SimulationPaused);
         }
 
         public bool Stop()
@@ -313,19 +311,15 @@ namespace torneTec.Veos.Components.AutomationFacade
 
         public bool Pause()
         {
-            bool res = (bool)ThreadInvoke(delegate(object[] args)
+            // Pause is confirmed by either a paused or a completed event, since the run may
+            // finish before it pauses.
+            return WaitForEvent(delegate
             {
-                return (AutomationFacadePart.ApplicationInternal.SimulationControl.Pause());
-            }, null);
-
-            if (res)
-            {
-                // Pause is confirmed by either a paused or a completed event, since the run may
-                // finish before it pauses.
-                res &= WaitForEvent(TimeSpan.FromMinutes(1), SimulationProgress.SimulationCompleted, SimulationProgress.SimulationPaused);
-            }
-
-            return res;
+                return (bool)ThreadInvoke(delegate(object[] args)
+                {
+                    return (AutomationFacadePart.ApplicationInternal.SimulationControl.Pause());
+                }, null);
+            }, TimeSpan.FromMinutes(1), SimulationProgress.SimulationCompleted, SimulationProgress.SimulationPaused);
         }
 
         #endregion interface ISimulator member

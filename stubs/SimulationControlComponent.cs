@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Linq;
 using System.Threading;
 using System.Xml.Linq;
 using torneTec.Veos.Common.Libraries.VeosCore.ComponentFoundation;
@@ -22,17 +21,16 @@ namespace torneTec.Veos.Components.SimulationControl.Internal
     }
 
     /// <summary>
-    /// The simulator's states are Disconnected, Ready, Running and Paused. Its events are raised from
-    /// the timer thread, a moment after the call that caused them has returned.
+    /// The simulator's states are Disconnected, Ready, Running and Paused. An event is raised on the
+    /// thread that causes it: within the call that starts, resumes, steps or pauses the simulator,
+    /// and on the timer thread for a run that completes or reaches its break time.
     /// </summary>
     internal class SimulationControlPart : ISimulationControl
     {
         private const int TickMilliseconds = 20;
-        private const int EventDelayMilliseconds = 200;
 
         private readonly object sync = new object();
         private readonly Stopwatch clock = Stopwatch.StartNew();
-        private readonly List<KeyValuePair<long, SimulationProgress>> pendingEvents = new List<KeyValuePair<long, SimulationProgress>>();
         private readonly Timer timer;
         private Project currentProject;
         private string projectPath;
@@ -141,14 +139,16 @@ namespace torneTec.Veos.Components.SimulationControl.Internal
         {
             lock (sync)
             {
+                SimulationProgress progress;
+
                 if (SimulatorState == "Ready")
                 {
                     SimulationTime = 0;
-                    Raise(SimulationProgress.SimulationStarted);
+                    progress = SimulationProgress.SimulationStarted;
                 }
                 else if (SimulatorState == "Paused")
                 {
-                    Raise(SimulationProgress.SimulationResumedFromPause);
+                    progress = SimulationProgress.SimulationResumedFromPause;
                 }
                 else
                 {
@@ -157,6 +157,7 @@ namespace torneTec.Veos.Components.SimulationControl.Internal
 
                 SimulatorState = "Running";
                 lastTick = clock.Elapsed.TotalSeconds;
+                Raise(progress);
                 return true;
             }
         }
@@ -254,13 +255,19 @@ namespace torneTec.Veos.Components.SimulationControl.Internal
 
         private void Raise(SimulationProgress progress)
         {
-            pendingEvents.Add(new KeyValuePair<long, SimulationProgress>(clock.ElapsedMilliseconds + EventDelayMilliseconds, progress));
+            SimulationNotificationHandler handler =
+                progress == SimulationProgress.SimulationStarted ? SimulationStarted :
+                progress == SimulationProgress.SimulationCompleted ? SimulationCompleted :
+                progress == SimulationProgress.SimulationPaused ? SimulationPaused : SimulationResumedFromPause;
+
+            if (handler != null)
+            {
+                handler();
+            }
         }
 
         private void Tick(object state)
         {
-            List<SimulationProgress> due;
-
             lock (sync)
             {
                 double now = clock.Elapsed.TotalSeconds;
@@ -271,22 +278,6 @@ namespace torneTec.Veos.Components.SimulationControl.Internal
                 }
 
                 lastTick = now;
-                long elapsed = clock.ElapsedMilliseconds;
-                due = pendingEvents.Where(pending => pending.Key <= elapsed).Select(pending => pending.Value).ToList();
-                pendingEvents.RemoveAll(pending => pending.Key <= elapsed);
-            }
-
-            foreach (SimulationProgress progress in due)
-            {
-                SimulationNotificationHandler handler =
-                    progress == SimulationProgress.SimulationStarted ? SimulationStarted :
-                    progress == SimulationProgress.SimulationCompleted ? SimulationCompleted :
-                    progress == SimulationProgress.SimulationPaused ? SimulationPaused : SimulationResumedFromPause;
-
-                if (handler != null)
-                {
-                    handler();
-                }
             }
         }
     }

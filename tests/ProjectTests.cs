@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using torneTec.Veos.Components.AutomationFacade;
 using torneTec.Veos.Components.AutomationFacade.Entities;
 using Xunit;
@@ -161,6 +163,17 @@ namespace AutomationFacade.Tests
             IVpuPort speed = Port(project, "Engine");
             Assert.Equal("Out", speed.Direction);
             Assert.Equal(1.5, speed.InitValue);
+            Assert.Equal(0, Port(project, "Brake").InitValue);
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(1.5, speed.InitValue);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
             Assert.Equal("km/h", speed.Unit);
             Assert.Equal("Vehicle speed", speed.Description);
             Assert.Equal("Model", speed.Origin);

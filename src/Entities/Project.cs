@@ -151,7 +151,7 @@ namespace torneTec.Veos.Components.AutomationFacade.Entities
         {
             get
             {
-                return Entity.SystemFile;
+                return Entity.ProjectDescription;
             }
         }
         #endregion

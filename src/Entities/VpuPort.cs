@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
 using System.Runtime.InteropServices;
 using torneTec.Veos.Common.Entities;
@@ -36,9 +37,9 @@ namespace torneTec.Veos.Components.AutomationFacade.Entities
         {
             get 
             {
-                // The entity stores the initial value as text; Double.Parse uses the current
-                // culture and throws on empty or non-numeric text.
-                return Double.Parse(Entity.InitialValue);
+                // The entity stores the initial value as culture-invariant text; an empty value
+                // reads as 0, and non-numeric text throws.
+                return String.IsNullOrEmpty(Entity.InitialValue) ? 0 : Double.Parse(Entity.InitialValue, CultureInfo.InvariantCulture);
             }
         }
 
