@@ -29,36 +29,36 @@ namespace torneTec.Veos.Components.AutomationFacade
             add
             {
                 SimulationStartedDelegate original;
-                SimulationStartedDelegate value2;
+                SimulationStartedDelegate expected;
                 original = onSimulationStartedFired;
                 // Lock-free add: retry the compare-exchange until no other thread has replaced the
                 // delegate between the read and the swap.
                 do
                 {
-                    value2 = original;
+                    expected = original;
                     original = System.Threading.Interlocked.CompareExchange<SimulationStartedDelegate>(
                                                                     ref onSimulationStartedFired,
-                                                                    (SimulationStartedDelegate)Delegate.Combine(value2, value),
-                                                                    value2);
+                                                                    (SimulationStartedDelegate)Delegate.Combine(expected, value),
+                                                                    expected);
                 }
-                while (original != value2);
+                while (original != expected);
             }
             remove
             {
                 SimulationStartedDelegate original;
-                SimulationStartedDelegate value2;
+                SimulationStartedDelegate expected;
                 original = onSimulationStartedFired;
                 // Lock-free remove, same retry loop as add; removing a handler that is not present
                 // leaves the list unchanged.
                 do
                 {
-                    value2 = original;
+                    expected = original;
                     original = System.Threading.Interlocked.CompareExchange<SimulationStartedDelegate>(
                                                                     ref onSimulationStartedFired,
-                                                                    (SimulationStartedDelegate)Delegate.Remove(value2, value),
-                                                                    value2);
+                                                                    (SimulationStartedDelegate)Delegate.Remove(expected, value),
+                                                                    expected);
                 }
-                while (original != value2);
+                while (original != expected);
             }
         }
 
@@ -67,32 +67,32 @@ namespace torneTec.Veos.Components.AutomationFacade
             add
             {
                 SimulationCompletedDelegate original;
-                SimulationCompletedDelegate value2;
+                SimulationCompletedDelegate expected;
                 original = onSimulationCompletedFired;
                 do
                 {
-                    value2 = original;
+                    expected = original;
                     original = System.Threading.Interlocked.CompareExchange<SimulationCompletedDelegate>(
                                                                     ref onSimulationCompletedFired,
-                                                                    (SimulationCompletedDelegate)Delegate.Combine(value2, value),
-                                                                    value2);
+                                                                    (SimulationCompletedDelegate)Delegate.Combine(expected, value),
+                                                                    expected);
                 }
-                while (original != value2);
+                while (original != expected);
             }
             remove
             {
                 SimulationCompletedDelegate original;
-                SimulationCompletedDelegate value2;
+                SimulationCompletedDelegate expected;
                 original = onSimulationCompletedFired;
                 do
                 {
-                    value2 = original;
+                    expected = original;
                     original = System.Threading.Interlocked.CompareExchange<SimulationCompletedDelegate>(
                                                                     ref onSimulationCompletedFired,
-                                                                    (SimulationCompletedDelegate)Delegate.Remove(value2, value),
-                                                                    value2);
+                                                                    (SimulationCompletedDelegate)Delegate.Remove(expected, value),
+                                                                    expected);
                 }
-                while (original != value2);
+                while (original != expected);
             }
         }
 
@@ -101,32 +101,32 @@ namespace torneTec.Veos.Components.AutomationFacade
             add
             {
                 SimulationPausedDelegate original;
-                SimulationPausedDelegate value2;
+                SimulationPausedDelegate expected;
                 original = onSimulationPaused;
                 do
                 {
-                    value2 = original;
+                    expected = original;
                     original = System.Threading.Interlocked.CompareExchange<SimulationPausedDelegate>(
                                                                     ref onSimulationPaused,
-                                                                    (SimulationPausedDelegate)Delegate.Combine(value2, value),
-                                                                    value2);
+                                                                    (SimulationPausedDelegate)Delegate.Combine(expected, value),
+                                                                    expected);
                 }
-                while (original != value2);
+                while (original != expected);
             }
             remove
             {
                 SimulationPausedDelegate original;
-                SimulationPausedDelegate value2;
+                SimulationPausedDelegate expected;
                 original = onSimulationPaused;
                 do
                 {
-                    value2 = original;
+                    expected = original;
                     original = System.Threading.Interlocked.CompareExchange<SimulationPausedDelegate>(
                                                                     ref onSimulationPaused,
-                                                                    (SimulationPausedDelegate)Delegate.Remove(value2, value),
-                                                                    value2);
+                                                                    (SimulationPausedDelegate)Delegate.Remove(expected, value),
+                                                                    expected);
                 }
-                while (original != value2);
+                while (original != expected);
             }
         }
 
@@ -135,32 +135,32 @@ namespace torneTec.Veos.Components.AutomationFacade
             add
             {
                 SimulationResumedDelegate original;
-                SimulationResumedDelegate value2;
+                SimulationResumedDelegate expected;
                 original = onSimulationResumed;
                 do
                 {
-                    value2 = original;
+                    expected = original;
                     original = System.Threading.Interlocked.CompareExchange<SimulationResumedDelegate>(
                                                                     ref onSimulationResumed,
-                                                                    (SimulationResumedDelegate)Delegate.Combine(value2, value),
-                                                                    value2);
+                                                                    (SimulationResumedDelegate)Delegate.Combine(expected, value),
+                                                                    expected);
                 }
-                while (original != value2);
+                while (original != expected);
             }
             remove
             {
                 SimulationResumedDelegate original;
-                SimulationResumedDelegate value2;
+                SimulationResumedDelegate expected;
                 original = onSimulationResumed;
                 do
                 {
-                    value2 = original;
+                    expected = original;
                     original = System.Threading.Interlocked.CompareExchange<SimulationResumedDelegate>(
                                                                     ref onSimulationResumed,
-                                                                    (SimulationResumedDelegate)Delegate.Remove(value2, value),
-                                                                    value2);
+                                                                    (SimulationResumedDelegate)Delegate.Remove(expected, value),
+                                                                    expected);
                 }
-                while (original != value2);
+                while (original != expected);
             }
         }
 
@@ -241,15 +241,15 @@ namespace torneTec.Veos.Components.AutomationFacade
         /// </summary>
         private static bool WaitForEvent(Func<bool> call, TimeSpan timeout, params SimulationProgress[] events)
         {
-            EventWaitHandle event2;
+            EventWaitHandle eventFired;
 
             // Manual reset keeps the handle signalled, so an event that fires before WaitOne is
             // reached is not lost.
-            event2 = new EventWaitHandle(false, EventResetMode.ManualReset);
+            eventFired = new EventWaitHandle(false, EventResetMode.ManualReset);
 
             torneTec.Veos.Components.SimulationControl.SimulationNotificationHandler handler = new torneTec.Veos.Components.SimulationControl.SimulationNotificationHandler(delegate
             {
-                event2.Set();
+                eventFired.Set();
             });
 
             try
@@ -275,7 +275,7 @@ namespace torneTec.Veos.Components.AutomationFacade
                             break;
                     }
                 }
-                return (call() && event2.WaitOne(timeout, true));
+                return (call() && eventFired.WaitOne(timeout, true));
             }
             finally
             {
@@ -332,22 +332,22 @@ namespace torneTec.Veos.Components.AutomationFacade
             : base(application)
         {
             AutomationFacadePart.ApplicationInternal.SimulationControl.SimulationStarted
-                       += new torneTec.Veos.Components.SimulationControl.SimulationNotificationHandler(OffSimControlSimulationStarted);
+                       += new torneTec.Veos.Components.SimulationControl.SimulationNotificationHandler(OnSimControlSimulationStarted);
 
             AutomationFacadePart.ApplicationInternal.SimulationControl.SimulationPaused
-                               += new torneTec.Veos.Components.SimulationControl.SimulationNotificationHandler(OffSimControlSimulationPaused);
+                               += new torneTec.Veos.Components.SimulationControl.SimulationNotificationHandler(OnSimControlSimulationPaused);
 
             AutomationFacadePart.ApplicationInternal.SimulationControl.SimulationCompleted
-                                += new torneTec.Veos.Components.SimulationControl.SimulationNotificationHandler(OffSimControlSimulationCompleted);
+                                += new torneTec.Veos.Components.SimulationControl.SimulationNotificationHandler(OnSimControlSimulationCompleted);
 
             AutomationFacadePart.ApplicationInternal.SimulationControl.SimulationResumedFromPause
-                                   += new torneTec.Veos.Components.SimulationControl.SimulationNotificationHandler(OffSimControlSimulationResumeFromPause);
+                                   += new torneTec.Veos.Components.SimulationControl.SimulationNotificationHandler(OnSimControlSimulationResumeFromPause);
 
         }
 
         #region Event Handler
 
-        private void OffSimControlSimulationResumeFromPause()
+        private void OnSimControlSimulationResumeFromPause()
         {
             // Exceptions thrown by COM client handlers are swallowed so they cannot propagate into
             // the simulation control.
@@ -360,7 +360,7 @@ namespace torneTec.Veos.Components.AutomationFacade
 
         }
 
-        private void OffSimControlSimulationCompleted()
+        private void OnSimControlSimulationCompleted()
         {
             try
             {
@@ -370,7 +370,7 @@ namespace torneTec.Veos.Components.AutomationFacade
             catch { }
         }
 
-        private void OffSimControlSimulationPaused()
+        private void OnSimControlSimulationPaused()
         {
             try
             {
@@ -380,7 +380,7 @@ namespace torneTec.Veos.Components.AutomationFacade
             catch { }
         }
 
-        private void OffSimControlSimulationStarted()
+        private void OnSimControlSimulationStarted()
         {
             try
             {
