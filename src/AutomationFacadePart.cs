@@ -166,14 +166,14 @@ namespace torneTec.Veos.Components.AutomationFacade
         /// </summary>
         private static string GetTypeLibName(Assembly assembly)
         {
-            string corSysLibNameStr = null;
+            string typeLibName = null;
 
             if (assembly != null)
             {
-                corSysLibNameStr = Path.ChangeExtension(assembly.Location, ".tlb");
+                typeLibName = Path.ChangeExtension(assembly.Location, ".tlb");
             }
 
-            return corSysLibNameStr;
+            return typeLibName;
         }
 
         private static void WriteLogFile(string textParam)
