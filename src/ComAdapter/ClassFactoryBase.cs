@@ -48,8 +48,7 @@ namespace torneTec.Veos.Components.AutomationFacade.ComAdapter
         }
         public virtual void VirtualCreateInstance(IntPtr unkOuter, ref Guid riid, out IntPtr ppvObject)
         {
-            IntPtr ptr = new IntPtr(0);
-            ppvObject = ptr;
+            ppvObject = IntPtr.Zero;
         }
 
         public bool RegisterClassObject()

@@ -39,7 +39,7 @@ namespace torneTec.Veos.Components.AutomationFacade.Entities
         {
             get
             {
-                uint count = (uint)Count;
+                int count = Count;
                 // Array length equals Count, so an empty array comes back when no project is
                 // loaded.
                 string[] names = new string[count];

@@ -33,7 +33,7 @@ namespace torneTec.Veos.Components.AutomationFacade.Entities
             {
                 // Writes go to InitialValueChangeable directly on the calling thread, while reads
                 // come from InitialValue.
-                Entity.InitialValueChangeable = (double)value;
+                Entity.InitialValueChangeable = value;
             }
         }
 

@@ -58,7 +58,7 @@ namespace torneTec.Veos.Components.AutomationFacade.ShareElements
                 return ((Application.Application)Root).MainThread.Invoke(method, new []{arguments});
             }
 
-            return method((object[])arguments);
+            return method(arguments);
         }
 
         protected void ThreadInvokeVoid(ThreadInvokeVoidDelegate method, params object[] arguments)
@@ -69,7 +69,7 @@ namespace torneTec.Veos.Components.AutomationFacade.ShareElements
             }
             else
             {
-                method((object[])arguments);
+                method(arguments);
             }
         }
     }
