@@ -4,6 +4,7 @@ using System.IO;
 using Microsoft.Win32;
 using torneTec.Veos.Common.Libraries.VeosCore.ComponentFoundation;
 using torneTec.Veos.Components.AutomationFacade;
+using torneTec.Veos.Components.AutomationFacade.ComAdapter;
 using torneTec.Veos.Components.AutomationFacade.Entities;
 using torneTec.Veos.Components.AutomationFacade.Exceptions;
 using IEntity = torneTec.Veos.Components.SimulationControl.Entities.IEntity;
@@ -31,12 +32,12 @@ namespace AutomationFacade.Tests
             foreach (Guid served in new[] { typeof(IApplication).GUID, new Guid("00020400-0000-0000-C000-000000000046"), new Guid("00000000-0000-0000-C000-000000000046") })
             {
                 Guid interfaceId = served;
-                Assert.Equal(0, Player.CoCreateInstance(ref classId, IntPtr.Zero, 4, ref interfaceId, out instance));
+                Assert.Equal(0, Player.CoCreateInstance(ref classId, IntPtr.Zero, (uint)ClsCtxs.ClsCtxLocalServer, ref interfaceId, out instance));
                 Assert.Same(application, instance);
             }
 
             Guid other = typeof(IProject).GUID;
-            Assert.Equal(unchecked((int)0x80004002), Player.CoCreateInstance(ref classId, IntPtr.Zero, 4, ref other, out instance));
+            Assert.Equal(unchecked((int)0x80004002), Player.CoCreateInstance(ref classId, IntPtr.Zero, (uint)ClsCtxs.ClsCtxLocalServer, ref other, out instance));
 
             GC.Collect();
             GC.WaitForPendingFinalizers();

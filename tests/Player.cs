@@ -4,6 +4,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using torneTec.Veos.Common.Libraries.VeosCore.ComponentFoundation;
 using torneTec.Veos.Components.AutomationFacade;
+using torneTec.Veos.Components.AutomationFacade.ComAdapter;
 using torneTec.Veos.Components.SimulationControl;
 using torneTec.Veos.Components.SimulationControl.Internal;
 using Xunit;
@@ -57,7 +58,7 @@ namespace AutomationFacade.Tests
             Guid classId = ApplicationClassId;
             Guid interfaceId = typeof(IApplication).GUID;
             object instance;
-            Marshal.ThrowExceptionForHR(CoCreateInstance(ref classId, IntPtr.Zero, 4, ref interfaceId, out instance));
+            Marshal.ThrowExceptionForHR(CoCreateInstance(ref classId, IntPtr.Zero, (uint)ClsCtxs.ClsCtxLocalServer, ref interfaceId, out instance));
             return (IApplication)instance;
         }
 
